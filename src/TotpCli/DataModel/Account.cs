@@ -1,0 +1,3 @@
+namespace TotpCli.DataModel;
+
+public record Account(string Name, string SecretKey);
