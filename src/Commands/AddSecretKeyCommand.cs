@@ -1,6 +1,7 @@
 using CLI;
 using TotpCli.DataModel;
 using TotpCli.DataProvider;
+using TotpCli.Utilities;
 
 namespace TotpCli.Commands;
 
@@ -14,6 +15,8 @@ public static class AddSecretKeyCommand
             Description = "Adds new secret key for specified namespace and account",
             Handler = context =>
             {
+                CommandValidator.Validate(context, ["n", "namespace", "a", "account", "s", "secretkey"], "Required params: namespace (n), account (a), secretkey (s)");
+
                 if (!context.HasParam("n") || !context.HasParam("a") || !context.HasParam("s"))
                 {
                     Console.WriteLine("Required params: namespace (n), account (a), secretkey (s)");

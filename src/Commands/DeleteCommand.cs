@@ -1,6 +1,7 @@
 using CLI;
 using TotpCli.DataModel;
 using TotpCli.DataProvider;
+using TotpCli.Utilities;
 
 namespace TotpCli.Commands;
 
@@ -14,6 +15,8 @@ public static class DeleteCommand
             Description = "Deletes an account or a whole namespace",
             Handler = context =>
             {
+                CommandValidator.Validate(context, ["n", "namespace", "a", "account"], "Required param: namespace (n). Optional param: account (a)");
+
                 if (!context.HasParam("n"))
                 {
                     Console.WriteLine("Required param: namespace (n). Optional param: account (a)");

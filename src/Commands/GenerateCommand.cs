@@ -14,6 +14,8 @@ public static class GenerateCommand
             Description = "Generates a TOTP number for specified namespace and account",
             Handler = context =>
             {
+                CommandValidator.Validate(context, ["n", "namespace", "a", "account", "l", "length"], "Required params: namespace (n), account (a). Optional param: length (l)");
+
                 if (!context.HasParam("n") || !context.HasParam("a"))
                 {
                     Console.WriteLine("Required params: namespace (n), account (a). Optional param: length (l)");

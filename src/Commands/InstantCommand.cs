@@ -13,6 +13,8 @@ public static class InstantCommand
             Description = "Generates a TOTP number from secret key",
             Handler = context =>
             {
+                CommandValidator.Validate(context, ["s", "secretkey", "l", "length"], "Required param: secretkey (s). Optional param: length (l)");
+
                 if (!context.HasParam("s"))
                 {
                     Console.WriteLine("Required param: secretkey (s). Optional param: length (l)");

@@ -1,5 +1,6 @@
 using CLI;
 using TotpCli.DataProvider;
+using TotpCli.Utilities;
 
 namespace TotpCli.Commands;
 
@@ -13,6 +14,8 @@ public static class ListCommand
             Description = "List all available namespaces or accounts under a namespace",
             Handler = context =>
             {
+                CommandValidator.Validate(context, ["n", "namespace"], "Optional param: namespace (n)");
+
                 var storage = new Storage();
                 var namespaces = storage.Read();
 

@@ -107,4 +107,11 @@ public class ProgramTests
         Assert.Equal(("Required params: namespace (n), account (a). Optional param: length (l)", 0), Run("generate", "-n", "work"));
     }
 
+    [Fact]
+    public void UnknownParamIsRefused()
+    {
+        Assert.Equal(("Invalid input. Required param: secretkey (s). Optional param: length (l)", 1), Run("instant", "-s", Secret, "-x", "1"));
+        Run("add-secret", "-n", "a", "-a", "b", "-s", Secret, "-q", "z");
+        Assert.Equal(("There is no created namespace", 1), Run("list"));
+    }
 }
