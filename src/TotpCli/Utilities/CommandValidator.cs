@@ -7,12 +7,12 @@ namespace TotpCli.Utilities;
 
 public static class CommandValidator
 {
-    public static void Validate(Context context, List<string> validLines, string errorText)
+    public static void Validate(Context context, List<string> validParams, string errorText)
     {
-        var lines = context.GetParams().Select(p => p.Name).ToList();
-        var invalidLines = lines.Except(validLines);
+        var paramNames = context.GetParams().Select(p => p.Name).ToList();
+        var invalidParams = paramNames.Except(validParams);
 
-        if (invalidLines.Any())
+        if (invalidParams.Any())
         {
             throw new ArgumentException($"Invalid input. {errorText}");
         }
